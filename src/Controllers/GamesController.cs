@@ -1,0 +1,7 @@
+using Microsoft.AspNetCore.Mvc;
+
+namespace NorroRix.Controllers {
+  public class GamesController : Controller {
+    public IActionResult Baseio() => View();
+  }
+}

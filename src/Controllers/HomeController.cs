@@ -1,0 +1,8 @@
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc;
+
+namespace NorroRix.Controllers {
+  public class HomeController : Controller {
+    public IActionResult Index() => View();
+  }
+}

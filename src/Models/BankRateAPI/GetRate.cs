@@ -1,0 +1,249 @@
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace NorroRix.Models.BankRateAPI {
+  public class GetRate {
+    public static bool IsInitialized { get; private set;} = false;
+
+    public static Dictionary<string, Bank> BanksInfo { get; private set;} = new Dictionary<string, Bank>();
+    
+    static GetRate() { Init(); }
+
+    public static async void Init() {
+      while (true)    {
+        var httpClient = new HttpClient();
+        using (var response = await httpClient.SendAsync(new HttpRequestMessage() {
+          Method = HttpMethod.Get,
+          RequestUri = new System.Uri("https://rate.am/en/armenian-dram-exchange-rates/banks/non-cash")
+        })) {
+          string kek = await response.Content.ReadAsStringAsync();
+          for(int i = 0; i < kek.Length - 150; i++) {
+            // Id (визуально)
+            string id = "";
+
+            // Полное имя
+            string name = "";
+
+            // Покупка долара
+            string newByUSDv = "";
+
+            // Продажа долара
+            string newSellUSDv = "";
+
+            // Покупка евро
+            string newByEurov = "";
+
+            // Продажа евро
+            string newSellEurov = "";
+
+            // Покупка рубля
+            string newByRubv = "";
+
+            // Продажа рубля
+            string newSellRubv = "";
+
+            // Покупка фунта стерлинга
+            string newByPffSterlingv = "";
+
+            // Продажа фунта стерлинга
+            string newSellPffSterlingv = "";
+
+
+            if(kek.Substring(i, 32) == "<td><a href='/en/bank/yunibank'>" || 
+              kek.Substring(i, 40) == "<td><a href='/en/bank/vtbhayastan-bank'>" ||
+              kek.Substring(i, 34) == "<td><a href='/en/bank/arcakhbank'>" ||
+              kek.Substring(i, 39) == "<td><a href='/en/bank/eychesbisi-bank'>" ||
+              kek.Substring(i, 37) == "<td><a href='/en/bank/haybiznesbank'>" ||
+              kek.Substring(i, 36) == "<td><a href='/en/bank/konvers-bank'>" ||
+              kek.Substring(i, 34) == "<td><a href='/en/bank/ameriabank'>" ||
+              kek.Substring(i, 33) == "<td><a href='/en/bank/evokabank'>" ||
+              kek.Substring(i, 33) == "<td><a href='/en/bank/inekobank'>" ||
+              kek.Substring(i, 33) == "<td><a href='/en/bank/aydi-bank'>" ||
+              kek.Substring(i, 43) == "<td><a href='/en/bank/biblos-bank-armenia'>" ||
+              kek.Substring(i, 35) == "<td><a href='/en/bank/armsvisbank'>" ||
+              kek.Substring(i, 35) == "<td><a href='/en/bank/ardshinbank'>" ||
+              kek.Substring(i, 34) == "<td><a href='/en/bank/araratbank'>" ||
+              kek.Substring(i, 33) == "<td><a href='/en/bank/akba-bank'>" ||
+              kek.Substring(i, 35) == "<td><a href='/en/bank/mellat-bank'>" ||
+              kek.Substring(i, 37) == "<td><a href='/en/bank/hayekonombank'>")
+            {
+              i += 22;
+              for(; kek[i] != '\''; i++) id += kek[i];
+              i += 31;
+              for(; kek[i] != '<'; i++) name += kek[i];
+
+              while(kek[i] != '0' && kek[i] != '1' && kek[i] != '2' && kek[i] != '3' &&
+                kek[i] != '4' && kek[i] != '5' && kek[i] != '6' && kek[i] != '7' &&
+                kek[i] != '8' && kek[i] != '9') {
+                  if(kek.Substring(i, 9) == "<td></td>"){
+                    newSellUSDv = "0";
+                    i++;
+                    break;
+                  }
+                  i++;
+              }
+
+              System.Console.WriteLine();
+
+
+              if(kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
+                kek[i] == '4' || kek[i] == '5' || kek[i] == '6' ||
+                kek[i] == '7' || kek[i] == '8' || kek[i] == '9')
+                while(kek[i] != '<') { newSellUSDv += kek[i]; i++; }
+
+              while(kek[i] != '0' && kek[i] != '1' && kek[i] != '2' && kek[i] != '3' &&
+                kek[i] != '4' && kek[i] != '5' && kek[i] != '6' && kek[i] != '7' &&
+                kek[i] != '8' && kek[i] != '9') {
+                  if(kek.Substring(i, 9) == "<td></td>"){
+                    newByUSDv = "0";
+                    i++; 
+                    break;
+                  }
+                  i++;
+              }
+
+
+              if(kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
+                kek[i] == '4' || kek[i] == '5' || kek[i] == '6' ||
+                kek[i] == '7' || kek[i] == '8' || kek[i] == '9')
+                while(kek[i] != '<') { newByUSDv += kek[i]; i++; }
+
+              System.Console.WriteLine();
+
+
+
+              while(kek[i] != '0' && kek[i] != '1' && kek[i] != '2' && kek[i] != '3' &&
+                kek[i] != '4' && kek[i] != '5' && kek[i] != '6' && kek[i] != '7' &&
+                kek[i] != '8' && kek[i] != '9') {
+                  if(kek.Substring(i, 9) == "<td></td>"){
+                    newSellEurov = "0";
+                    i++;
+                    break;
+                  }
+                  i++;
+              }
+
+              if(kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
+                kek[i] == '4' || kek[i] == '5' || kek[i] == '6' ||
+                kek[i] == '7' || kek[i] == '8' || kek[i] == '9')
+                while(kek[i] != '<') { newSellEurov += kek[i]; i++; }
+
+              while(kek[i] != '0' && kek[i] != '1' && kek[i] != '2' && kek[i] != '3' &&
+                kek[i] != '4' && kek[i] != '5' && kek[i] != '6' && kek[i] != '7' &&
+                kek[i] != '8' && kek[i] != '9') {
+                  if(kek.Substring(i, 9) == "<td></td>"){
+                    newByEurov = "0";
+                    i++; 
+                    break;
+                  }
+                  i++;
+              }
+
+              if(kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
+                kek[i] == '4' || kek[i] == '5' || kek[i] == '6' ||
+                kek[i] == '7' || kek[i] == '8' || kek[i] == '9')
+                while(kek[i] != '<') { newByEurov += kek[i]; i++; }
+
+              System.Console.WriteLine();
+
+
+
+
+
+              while(kek[i] != '0' && kek[i] != '1' && kek[i] != '2' && kek[i] != '3' &&
+                kek[i] != '4' && kek[i] != '5' && kek[i] != '6' && kek[i] != '7' &&
+                kek[i] != '8' && kek[i] != '9') {
+                  if(kek.Substring(i, 9) == "<td></td>"){
+                    newSellRubv = "0";
+                    i++;
+                    break;
+                  }
+                  i++;
+              }
+
+              if(kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
+                kek[i] == '4' || kek[i] == '5' || kek[i] == '6' ||
+                kek[i] == '7' || kek[i] == '8' || kek[i] == '9')
+                while(kek[i] != '<') { newSellRubv += kek[i]; i++; }
+
+              while(kek[i] != '0' && kek[i] != '1' && kek[i] != '2' && kek[i] != '3' &&
+                kek[i] != '4' && kek[i] != '5' && kek[i] != '6' && kek[i] != '7' &&
+                kek[i] != '8' && kek[i] != '9') {
+                  if(kek.Substring(i, 9) == "<td></td>"){
+                    newByRubv = "0";
+                    i++; 
+                    break;
+                  }
+                  i++;
+              }
+
+              if(kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
+                kek[i] == '4' || kek[i] == '5' || kek[i] == '6' ||
+                kek[i] == '7' || kek[i] == '8' || kek[i] == '9')
+                while(kek[i] != '<') { newByRubv += kek[i]; i++; }
+
+              System.Console.WriteLine();
+
+              while(i < kek.Length - 10 && kek[i] != '0' && kek[i] != '1' && kek[i] != '2' && kek[i] != '3' &&
+                kek[i] != '4' && kek[i] != '5' && kek[i] != '6' && kek[i] != '7' &&
+                kek[i] != '8' && kek[i] != '9') {
+                  if(kek.Substring(i, 9) == "<td></td>"){
+                    newSellPffSterlingv = "0";
+                    i++;
+                    break;
+                  }
+                  i++;
+              }
+
+              if(kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
+                kek[i] == '4' || kek[i] == '5' || kek[i] == '6' ||
+                kek[i] == '7' || kek[i] == '8' || kek[i] == '9')
+                while(kek[i] != '<') { newSellPffSterlingv += kek[i]; i++; if (i >= kek.Length) break; }
+
+              while(i < kek.Length - 10 && kek[i] != '0' && kek[i] != '1' && kek[i] != '2' && kek[i] != '3' &&
+                kek[i] != '4' && kek[i] != '5' && kek[i] != '6' && kek[i] != '7' &&
+                kek[i] != '8' && kek[i] != '9') {
+                  if(kek.Substring(i, 9) == "<td></td>"){
+                    newByPffSterlingv = "0";
+                    i++;
+                    break;
+                  }
+                  i++;
+              }
+              
+              if(kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
+                kek[i] == '4' || kek[i] == '5' || kek[i] == '6' ||
+                kek[i] == '7' || kek[i] == '8' || kek[i] == '9')
+                while(i < kek.Length && kek[i] != '<') { newByPffSterlingv += kek[i]; i++; } 
+              
+              
+
+              BanksInfo[id] = new Bank(
+                // Id
+                id,
+
+                // Полное имя
+                name,
+
+                // Доллар
+                new Bank.Currency(float.Parse(newByUSDv), float.Parse(newSellUSDv)),
+
+                // Евро
+                new Bank.Currency(float.Parse(newByEurov), float.Parse(newSellEurov)),
+
+                // Рубль
+                new Bank.Currency(float.Parse(newByRubv), float.Parse(newSellRubv)),
+
+                // Фунт стерлинг
+                new Bank.Currency(float.Parse(newByPffSterlingv), float.Parse(newSellPffSterlingv))
+              );
+            }
+          }
+        }
+        IsInitialized = true;
+        await Task.Delay(2 * 60 * 1000);
+      }
+    }
+  }
+}
