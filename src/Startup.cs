@@ -32,11 +32,13 @@ namespace NorroRix
             }).AddCookie()
               .AddFacebook((options =>
               {
+                  Configuration.GetSection("Facebook").Bind(options);
                   options.AppId = "YOUR_FACEBOOK_APP_ID";
                   options.AppSecret = "YOUR_FACEBOOK_APP_SECRET";
               }))
               .AddGoogle((options =>
               {
+                  Configuration.GetSection("Google").Bind(options);
                   options.ClientId = "YOUR_GOOGLE_CLIENT_ID";
                   options.ClientSecret = "YOUR_GOOGLE_CLIENT_SECRET";
               }));

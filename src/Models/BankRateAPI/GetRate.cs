@@ -15,7 +15,7 @@ namespace NorroRix.Models.BankRateAPI {
         var httpClient = new HttpClient();
         using (var response = await httpClient.SendAsync(new HttpRequestMessage() {
           Method = HttpMethod.Get,
-          RequestUri = new System.Uri("https://rate.am/en/armenian-dram-exchange-rates/banks/non-cash")
+          RequestUri = new System.Uri(System.Environment.GetEnvironmentVariable("RATE_PAGE_URL") ?? "https://rate.am/en/armenian-dram-exchange-rates/banks/non-cash")
         })) {
           string kek = await response.Content.ReadAsStringAsync();
           for(int i = 0; i < kek.Length - 150; i++) {

@@ -158,7 +158,7 @@ namespace NorroRix.Models.TranslatorAPI
             HttpRequestMessage request = new HttpRequestMessage()
             {
                 Method = HttpMethod.Post,
-                RequestUri = new Uri("https://translate.google.com/_/TranslateWebserverUi/data/batchexecute?rpcids=MkEWBc&f.sid=2198103751984185933&bl=boq_translate-webserver_20210630.09_p0&hl=ru&soc-app=1&soc-platform=1&soc-device=1&_reqid=344741&rt=c"),
+                RequestUri = new Uri(Environment.GetEnvironmentVariable("TRANSLATOR_URL") ?? "https://translate.google.com/_/TranslateWebserverUi/data/batchexecute?rpcids=MkEWBc&f.sid=2198103751984185933&bl=boq_translate-webserver_20210630.09_p0&hl=ru&soc-app=1&soc-platform=1&soc-device=1&_reqid=344741&rt=c"),
                 Content = new FormUrlEncodedContent(new Dictionary<string, string> {
             { "f.req", "[[[\"MkEWBc\",\"[[\\\""+text+"\\\",\\\""+ln+"\\\",\\\""+tl+"\\\",true],[null]]\",null,\"generic\"]]]" },
                 })
