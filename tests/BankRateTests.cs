@@ -1,0 +1,46 @@
+using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace NorroRix.Tests {
+  /// <summary>
+  /// Against the stand-in's stubs/Servers/rates.csv.
+  /// </summary>
+  [Collection("site")]
+  public class BankRateTests {
+    private readonly Site site;
+    public BankRateTests(Site site) => this.site = site;
+
+    [Fact]
+    public async Task GetListsEveryBankWithItsValues() {
+      var banks = JObject.Parse(await site.Client().GetStringAsync("/api/bankrate/Get"));
+      Assert.Equal(new[] { "ameriabank", "ardshinbank", "evokabank" }, banks.Properties().Select(bank => bank.Name));
+      Assert.Equal(425f, (float)banks["ameriabank"]["Euro"]["BuyPrice"]);
+      Assert.Equal(4.3f, (float)banks["evokabank"]["Rub"]["SellPrice"]);
+    }
+
+    [Fact]
+    public async Task UsdAnswersTheBanksUsdPair() {
+      Assert.Equal("{\"Currency\":{\"BuyPrice\":392.0,\"SellPrice\":384.5}}", await site.Client().GetStringAsync("/api/bankrate/Get/ardshinbank/usd"));
+    }
+
+    [Fact]
+    public async Task AnEmptyCellComesBackAsZero() {
+      Assert.Equal("{\"Currency\":{\"BuyPrice\":0.0,\"SellPrice\":0.0}}", await site.Client().GetStringAsync("/api/bankrate/Get/ardshinbank/gbp"));
+    }
+
+    [Fact]
+    public async Task AnUnknownBankIsNotFound() {
+      Assert.Equal(HttpStatusCode.NotFound, (await site.Client().GetAsync("/api/bankrate/Get/nobank/usd")).StatusCode);
+    }
+
+    [Fact]
+    public async Task AnUnknownFieldAnswersTheWholeRecord() {
+      var bank = JObject.Parse(await site.Client().GetStringAsync("/api/bankrate/Get/evokabank/chf"));
+      Assert.Equal("evokabank", (string)bank["Name"]);
+      Assert.Equal(503f, (float)bank["Gbp"]["BuyPrice"]);
+    }
+  }
+}
