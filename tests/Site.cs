@@ -22,8 +22,8 @@ namespace NorroRix.Tests {
       Environment.SetEnvironmentVariable("RATE_PAGE_URL", stubs + "/rates");
       Environment.SetEnvironmentVariable("TRANSLATOR_URL", stubs + "/translate");
       foreach (string provider in new[] { "Facebook", "Google" })
-        foreach (string endpoint in new[] { "Authorization:authorize", "Token:token", "UserInformation:userinfo" })
-          Environment.SetEnvironmentVariable($"{provider}__{endpoint.Split(':')[0]}Endpoint", $"{stubs}/{provider.ToLower()}/{endpoint.Split(':')[1]}");
+        foreach (var (option, path) in new[] { ("Authorization", "authorize"), ("Token", "token"), ("UserInformation", "userinfo") })
+          Environment.SetEnvironmentVariable($"{provider}__{option}Endpoint", $"{stubs}/{provider.ToLower()}/{path}");
       File.WriteAllText(Path.Combine(webRoot, "game.unityweb"), "build");
       factory = new WebApplicationFactory<Program>().WithWebHostBuilder(builder => builder.UseEnvironment("Production").UseWebRoot(webRoot));
     }
