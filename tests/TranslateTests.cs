@@ -19,6 +19,11 @@ namespace NorroRix.Tests {
     }
 
     [Fact]
+    public async Task TextWithALineBreakIsTranslated() {
+      Assert.Equal("привет мир", await site.Client().GetStringAsync("/api/translate?ln=English&tl=Russian&text=hello%0Aworld"));
+    }
+
+    [Fact]
     public async Task ADoubleQuoteIsSentAsASingleQuote() {
       Assert.Equal("скажи 'hello'", await site.Client().GetStringAsync("/api/translate?ln=English&tl=Russian&text=say \"hello\""));
     }

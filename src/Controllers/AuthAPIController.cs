@@ -27,7 +27,7 @@ namespace NorroRix.Controllers {
       var result1 = await HttpContext.AuthenticateAsync("Cookies");
       var claims = result1.Principal.Identities.FirstOrDefault().Claims.Select(claim => new { claim.Type, claim.Value });
       string id = claims.Where(x => x.Type == "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/nameidentifier").FirstOrDefault().Value;
-      string name = claims.Where(x => x.Type == "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/givenname").FirstOrDefault().Value;
+      string name = claims.Where(x => x.Type == "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/givenname").FirstOrDefault()?.Value;
       AuthResponses.TryGetValue(connection__, out AuthAPIResponce responce__);
       responce__?.Init(id, name);
       return View("ClosePage");
@@ -45,7 +45,7 @@ namespace NorroRix.Controllers {
       var result1 = await HttpContext.AuthenticateAsync("Cookies");
       var claims = result1.Principal.Identities.FirstOrDefault().Claims.Select(claim => new { claim.Type, claim.Value });
       string id = claims.Where(x => x.Type == "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/nameidentifier").FirstOrDefault().Value;
-      string name = claims.Where(x => x.Type == "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/givenname").FirstOrDefault().Value;
+      string name = claims.Where(x => x.Type == "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/givenname").FirstOrDefault()?.Value;
       AuthResponses.TryGetValue(connection__, out AuthAPIResponce responce__);
       responce__?.Init(id, name);
       return View("ClosePage");

@@ -26,7 +26,7 @@ namespace Stubs {
         .Select(line => line.Split('\t'))
         .Where(cells => cells.Length == 4 && cells[0] == ln && cells[1] == tl)
         .ToDictionary(cells => cells[2], cells => cells[3]);
-      string text = string.Join(' ', asked[0].GetString().Split(' ').Select(word => glossary.GetValueOrDefault(word.ToLowerInvariant(), word)));
+      string text = string.Join(' ', asked[0].GetString().Split().Select(word => glossary.GetValueOrDefault(word.ToLowerInvariant(), word)));
       string answer = JsonSerializer.Serialize(new[] { new[] { text } }, json);
       return Results.Text(")]}'\n" + JsonSerializer.Serialize(new[] { new object[] { "wrb.fr", "MkEWBc", answer, null, null, null, "generic" } }, json));
     });

@@ -9,10 +9,10 @@ namespace NorroRix.Models.AuthAPI {
     public string Name { get; private set; } = null;
 
     public AuthAPIResponce Init(string id, string name) {
-      IsInitialized = true;
-
       Id = id;
       Name = name;
+
+      IsInitialized = true;
       return this;
     }
   }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -12,7 +13,8 @@ namespace NorroRix.Models.BankRateAPI {
 
     public static async void Init() {
       while (true)    {
-        var httpClient = new HttpClient();
+        try {
+        using var httpClient = new HttpClient();
         using (var response = await httpClient.SendAsync(new HttpRequestMessage() {
           Method = HttpMethod.Get,
           RequestUri = new System.Uri(System.Environment.GetEnvironmentVariable("RATE_PAGE_URL") ?? "https://rate.am/en/armenian-dram-exchange-rates/banks/non-cash")
@@ -87,7 +89,7 @@ namespace NorroRix.Models.BankRateAPI {
               System.Console.WriteLine();
 
 
-              if(kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
+              if(kek[i] == '0' || kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
                 kek[i] == '4' || kek[i] == '5' || kek[i] == '6' ||
                 kek[i] == '7' || kek[i] == '8' || kek[i] == '9')
                 while(kek[i] != '<') { newSellUSDv += kek[i]; i++; }
@@ -104,7 +106,7 @@ namespace NorroRix.Models.BankRateAPI {
               }
 
 
-              if(kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
+              if(kek[i] == '0' || kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
                 kek[i] == '4' || kek[i] == '5' || kek[i] == '6' ||
                 kek[i] == '7' || kek[i] == '8' || kek[i] == '9')
                 while(kek[i] != '<') { newByUSDv += kek[i]; i++; }
@@ -124,7 +126,7 @@ namespace NorroRix.Models.BankRateAPI {
                   i++;
               }
 
-              if(kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
+              if(kek[i] == '0' || kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
                 kek[i] == '4' || kek[i] == '5' || kek[i] == '6' ||
                 kek[i] == '7' || kek[i] == '8' || kek[i] == '9')
                 while(kek[i] != '<') { newSellEurov += kek[i]; i++; }
@@ -140,7 +142,7 @@ namespace NorroRix.Models.BankRateAPI {
                   i++;
               }
 
-              if(kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
+              if(kek[i] == '0' || kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
                 kek[i] == '4' || kek[i] == '5' || kek[i] == '6' ||
                 kek[i] == '7' || kek[i] == '8' || kek[i] == '9')
                 while(kek[i] != '<') { newByEurov += kek[i]; i++; }
@@ -162,7 +164,7 @@ namespace NorroRix.Models.BankRateAPI {
                   i++;
               }
 
-              if(kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
+              if(kek[i] == '0' || kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
                 kek[i] == '4' || kek[i] == '5' || kek[i] == '6' ||
                 kek[i] == '7' || kek[i] == '8' || kek[i] == '9')
                 while(kek[i] != '<') { newSellRubv += kek[i]; i++; }
@@ -178,7 +180,7 @@ namespace NorroRix.Models.BankRateAPI {
                   i++;
               }
 
-              if(kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
+              if(kek[i] == '0' || kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
                 kek[i] == '4' || kek[i] == '5' || kek[i] == '6' ||
                 kek[i] == '7' || kek[i] == '8' || kek[i] == '9')
                 while(kek[i] != '<') { newByRubv += kek[i]; i++; }
@@ -196,7 +198,7 @@ namespace NorroRix.Models.BankRateAPI {
                   i++;
               }
 
-              if(kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
+              if(kek[i] == '0' || kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
                 kek[i] == '4' || kek[i] == '5' || kek[i] == '6' ||
                 kek[i] == '7' || kek[i] == '8' || kek[i] == '9')
                 while(kek[i] != '<') { newSellPffSterlingv += kek[i]; i++; if (i >= kek.Length) break; }
@@ -212,7 +214,7 @@ namespace NorroRix.Models.BankRateAPI {
                   i++;
               }
               
-              if(kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
+              if(kek[i] == '0' || kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
                 kek[i] == '4' || kek[i] == '5' || kek[i] == '6' ||
                 kek[i] == '7' || kek[i] == '8' || kek[i] == '9')
                 while(i < kek.Length && kek[i] != '<') { newByPffSterlingv += kek[i]; i++; } 
@@ -220,26 +222,29 @@ namespace NorroRix.Models.BankRateAPI {
               
 
               BanksInfo[id] = new Bank(
-                // Id
-                id,
-
                 // Полное имя
                 name,
 
+                // Дата
+                System.DateTime.Now.ToString("yyyy-MM-dd HH:mm"),
+
                 // Доллар
-                new Bank.Currency(float.Parse(newByUSDv), float.Parse(newSellUSDv)),
+                new Bank.Currency(float.Parse(newByUSDv, CultureInfo.InvariantCulture), float.Parse(newSellUSDv, CultureInfo.InvariantCulture)),
 
                 // Евро
-                new Bank.Currency(float.Parse(newByEurov), float.Parse(newSellEurov)),
+                new Bank.Currency(float.Parse(newByEurov, CultureInfo.InvariantCulture), float.Parse(newSellEurov, CultureInfo.InvariantCulture)),
 
                 // Рубль
-                new Bank.Currency(float.Parse(newByRubv), float.Parse(newSellRubv)),
+                new Bank.Currency(float.Parse(newByRubv, CultureInfo.InvariantCulture), float.Parse(newSellRubv, CultureInfo.InvariantCulture)),
 
                 // Фунт стерлинг
-                new Bank.Currency(float.Parse(newByPffSterlingv), float.Parse(newSellPffSterlingv))
+                new Bank.Currency(float.Parse(newByPffSterlingv, CultureInfo.InvariantCulture), float.Parse(newSellPffSterlingv, CultureInfo.InvariantCulture))
               );
             }
           }
+        }
+        } catch (System.Exception) {
+          // A failed fetch keeps the rates it had and is tried again on the next round.
         }
         IsInitialized = true;
         await Task.Delay(2 * 60 * 1000);

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
 
 namespace NorroRix.Models.TranslatorAPI
 {
@@ -151,16 +152,15 @@ namespace NorroRix.Models.TranslatorAPI
         /// <param name="tl">Target language</param>
         public static async Task<string> Translate(string text, string ln, string tl)
         {
-            // The text is placed inside a quoted string in the f.req payload, and a double quote
-            // would end that string early.
+            // Double quotes in the text are sent as single quotes.
             text = text.Replace('"', '\'');
-            HttpClient client = new HttpClient();
-            HttpRequestMessage request = new HttpRequestMessage()
+            using HttpClient client = new HttpClient();
+            using HttpRequestMessage request = new HttpRequestMessage()
             {
                 Method = HttpMethod.Post,
                 RequestUri = new Uri(Environment.GetEnvironmentVariable("TRANSLATOR_URL") ?? "https://translate.google.com/_/TranslateWebserverUi/data/batchexecute?rpcids=MkEWBc&f.sid=2198103751984185933&bl=boq_translate-webserver_20210630.09_p0&hl=ru&soc-app=1&soc-platform=1&soc-device=1&_reqid=344741&rt=c"),
                 Content = new FormUrlEncodedContent(new Dictionary<string, string> {
-            { "f.req", "[[[\"MkEWBc\",\"[[\\\""+text+"\\\",\\\""+ln+"\\\",\\\""+tl+"\\\",true],[null]]\",null,\"generic\"]]]" },
+            { "f.req", JsonConvert.SerializeObject(new[] { new[] { new object[] { "MkEWBc", JsonConvert.SerializeObject(new object[] { new object[] { text, ln, tl, true }, new object[] { null } }), null, "generic" } } }) },
                 })
             };
             List<StringBuilder> results = new List<StringBuilder>();
