@@ -24,12 +24,12 @@ namespace NorroRix.Controllers {
 
     [Route("facebook-response")]
     public async Task<IActionResult> FacebookResponse(int connection__) {
-      var result1 = await HttpContext.AuthenticateAsync("Cookies");
-      var claims = result1.Principal.Identities.FirstOrDefault().Claims.Select(claim => new { claim.Type, claim.Value });
-      string id = claims.Where(x => x.Type == "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/nameidentifier").FirstOrDefault().Value;
-      string name = claims.Where(x => x.Type == "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/givenname").FirstOrDefault()?.Value;
-      AuthResponses.TryGetValue(connection__, out AuthAPIResponce responce__);
-      responce__?.Init(id, name);
+      var result = await HttpContext.AuthenticateAsync(CookieAuthenticationDefaults.AuthenticationScheme);
+      var claims = result.Principal.Identities.FirstOrDefault().Claims.Select(claim => new { claim.Type, claim.Value });
+      string id = claims.Where(x => x.Type == ClaimTypes.NameIdentifier).FirstOrDefault().Value;
+      string name = claims.Where(x => x.Type == ClaimTypes.GivenName).FirstOrDefault()?.Value;
+      AuthResponses.TryGetValue(connection__, out AuthAPIResponce response);
+      response?.Init(id, name);
       return View("ClosePage");
     }
 
@@ -42,12 +42,12 @@ namespace NorroRix.Controllers {
 
     [Route("google-response")]
     public async Task<IActionResult> GoogleResponse(int connection__) {
-      var result1 = await HttpContext.AuthenticateAsync("Cookies");
-      var claims = result1.Principal.Identities.FirstOrDefault().Claims.Select(claim => new { claim.Type, claim.Value });
-      string id = claims.Where(x => x.Type == "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/nameidentifier").FirstOrDefault().Value;
-      string name = claims.Where(x => x.Type == "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/givenname").FirstOrDefault()?.Value;
-      AuthResponses.TryGetValue(connection__, out AuthAPIResponce responce__);
-      responce__?.Init(id, name);
+      var result = await HttpContext.AuthenticateAsync(CookieAuthenticationDefaults.AuthenticationScheme);
+      var claims = result.Principal.Identities.FirstOrDefault().Claims.Select(claim => new { claim.Type, claim.Value });
+      string id = claims.Where(x => x.Type == ClaimTypes.NameIdentifier).FirstOrDefault().Value;
+      string name = claims.Where(x => x.Type == ClaimTypes.GivenName).FirstOrDefault()?.Value;
+      AuthResponses.TryGetValue(connection__, out AuthAPIResponce response);
+      response?.Init(id, name);
       return View("ClosePage");
     } 
 
@@ -59,9 +59,9 @@ namespace NorroRix.Controllers {
       return Json(response);
     }
 
-    private async void AutoRemoveConnection(int connection, int fromTime) {
+    private async void AutoRemoveConnection(int connection, int delay) {
       AuthResponses.TryGetValue(connection, out AuthAPIResponce response);
-      await Task.Delay(fromTime);
+      await Task.Delay(delay);
       AuthResponses.Remove(connection);
       response.Init(null, null);
     }
