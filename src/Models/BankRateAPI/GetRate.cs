@@ -28,28 +28,28 @@ namespace NorroRix.Models.BankRateAPI {
             string name = "";
 
             // Покупка долара
-            string newByUSDv = "";
+            string newBuyUSDv = "";
 
             // Продажа долара
             string newSellUSDv = "";
 
             // Покупка евро
-            string newByEurov = "";
+            string newBuyEurov = "";
 
             // Продажа евро
             string newSellEurov = "";
 
             // Покупка рубля
-            string newByRubv = "";
+            string newBuyRubv = "";
 
             // Продажа рубля
             string newSellRubv = "";
 
             // Покупка фунта стерлинга
-            string newByPffSterlingv = "";
+            string newBuyPoundSterlingv = "";
 
             // Продажа фунта стерлинга
-            string newSellPffSterlingv = "";
+            string newSellPoundSterlingv = "";
 
 
             if(kek.Substring(i, 32) == "<td><a href='/en/bank/yunibank'>" || 
@@ -98,7 +98,7 @@ namespace NorroRix.Models.BankRateAPI {
                 kek[i] != '4' && kek[i] != '5' && kek[i] != '6' && kek[i] != '7' &&
                 kek[i] != '8' && kek[i] != '9') {
                   if(kek.Substring(i, 9) == "<td></td>"){
-                    newByUSDv = "0";
+                    newBuyUSDv = "0";
                     i++; 
                     break;
                   }
@@ -109,7 +109,7 @@ namespace NorroRix.Models.BankRateAPI {
               if(kek[i] == '0' || kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
                 kek[i] == '4' || kek[i] == '5' || kek[i] == '6' ||
                 kek[i] == '7' || kek[i] == '8' || kek[i] == '9')
-                while(kek[i] != '<') { newByUSDv += kek[i]; i++; }
+                while(kek[i] != '<') { newBuyUSDv += kek[i]; i++; }
 
               System.Console.WriteLine();
 
@@ -135,7 +135,7 @@ namespace NorroRix.Models.BankRateAPI {
                 kek[i] != '4' && kek[i] != '5' && kek[i] != '6' && kek[i] != '7' &&
                 kek[i] != '8' && kek[i] != '9') {
                   if(kek.Substring(i, 9) == "<td></td>"){
-                    newByEurov = "0";
+                    newBuyEurov = "0";
                     i++; 
                     break;
                   }
@@ -145,7 +145,7 @@ namespace NorroRix.Models.BankRateAPI {
               if(kek[i] == '0' || kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
                 kek[i] == '4' || kek[i] == '5' || kek[i] == '6' ||
                 kek[i] == '7' || kek[i] == '8' || kek[i] == '9')
-                while(kek[i] != '<') { newByEurov += kek[i]; i++; }
+                while(kek[i] != '<') { newBuyEurov += kek[i]; i++; }
 
               System.Console.WriteLine();
 
@@ -173,7 +173,7 @@ namespace NorroRix.Models.BankRateAPI {
                 kek[i] != '4' && kek[i] != '5' && kek[i] != '6' && kek[i] != '7' &&
                 kek[i] != '8' && kek[i] != '9') {
                   if(kek.Substring(i, 9) == "<td></td>"){
-                    newByRubv = "0";
+                    newBuyRubv = "0";
                     i++; 
                     break;
                   }
@@ -183,7 +183,7 @@ namespace NorroRix.Models.BankRateAPI {
               if(kek[i] == '0' || kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
                 kek[i] == '4' || kek[i] == '5' || kek[i] == '6' ||
                 kek[i] == '7' || kek[i] == '8' || kek[i] == '9')
-                while(kek[i] != '<') { newByRubv += kek[i]; i++; }
+                while(kek[i] != '<') { newBuyRubv += kek[i]; i++; }
 
               System.Console.WriteLine();
 
@@ -191,7 +191,7 @@ namespace NorroRix.Models.BankRateAPI {
                 kek[i] != '4' && kek[i] != '5' && kek[i] != '6' && kek[i] != '7' &&
                 kek[i] != '8' && kek[i] != '9') {
                   if(kek.Substring(i, 9) == "<td></td>"){
-                    newSellPffSterlingv = "0";
+                    newSellPoundSterlingv = "0";
                     i++;
                     break;
                   }
@@ -201,13 +201,13 @@ namespace NorroRix.Models.BankRateAPI {
               if(kek[i] == '0' || kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
                 kek[i] == '4' || kek[i] == '5' || kek[i] == '6' ||
                 kek[i] == '7' || kek[i] == '8' || kek[i] == '9')
-                while(kek[i] != '<') { newSellPffSterlingv += kek[i]; i++; if (i >= kek.Length) break; }
+                while(kek[i] != '<') { newSellPoundSterlingv += kek[i]; i++; if (i >= kek.Length) break; }
 
               while(i < kek.Length - 10 && kek[i] != '0' && kek[i] != '1' && kek[i] != '2' && kek[i] != '3' &&
                 kek[i] != '4' && kek[i] != '5' && kek[i] != '6' && kek[i] != '7' &&
                 kek[i] != '8' && kek[i] != '9') {
                   if(kek.Substring(i, 9) == "<td></td>"){
-                    newByPffSterlingv = "0";
+                    newBuyPoundSterlingv = "0";
                     i++;
                     break;
                   }
@@ -217,7 +217,7 @@ namespace NorroRix.Models.BankRateAPI {
               if(kek[i] == '0' || kek[i] == '1' || kek[i] == '2' || kek[i] == '3' ||
                 kek[i] == '4' || kek[i] == '5' || kek[i] == '6' ||
                 kek[i] == '7' || kek[i] == '8' || kek[i] == '9')
-                while(i < kek.Length && kek[i] != '<') { newByPffSterlingv += kek[i]; i++; } 
+                while(i < kek.Length && kek[i] != '<') { newBuyPoundSterlingv += kek[i]; i++; } 
               
               
 
@@ -229,16 +229,16 @@ namespace NorroRix.Models.BankRateAPI {
                 System.DateTime.Now.ToString("yyyy-MM-dd HH:mm"),
 
                 // Доллар
-                new Bank.Currency(float.Parse(newByUSDv, CultureInfo.InvariantCulture), float.Parse(newSellUSDv, CultureInfo.InvariantCulture)),
+                new Bank.Currency(float.Parse(newBuyUSDv, CultureInfo.InvariantCulture), float.Parse(newSellUSDv, CultureInfo.InvariantCulture)),
 
                 // Евро
-                new Bank.Currency(float.Parse(newByEurov, CultureInfo.InvariantCulture), float.Parse(newSellEurov, CultureInfo.InvariantCulture)),
+                new Bank.Currency(float.Parse(newBuyEurov, CultureInfo.InvariantCulture), float.Parse(newSellEurov, CultureInfo.InvariantCulture)),
 
                 // Рубль
-                new Bank.Currency(float.Parse(newByRubv, CultureInfo.InvariantCulture), float.Parse(newSellRubv, CultureInfo.InvariantCulture)),
+                new Bank.Currency(float.Parse(newBuyRubv, CultureInfo.InvariantCulture), float.Parse(newSellRubv, CultureInfo.InvariantCulture)),
 
                 // Фунт стерлинг
-                new Bank.Currency(float.Parse(newByPffSterlingv, CultureInfo.InvariantCulture), float.Parse(newSellPffSterlingv, CultureInfo.InvariantCulture))
+                new Bank.Currency(float.Parse(newBuyPoundSterlingv, CultureInfo.InvariantCulture), float.Parse(newSellPoundSterlingv, CultureInfo.InvariantCulture))
               );
             }
           }
