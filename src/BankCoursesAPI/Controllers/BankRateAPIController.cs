@@ -39,11 +39,9 @@ namespace BankCoursesAPI.Controllers
                     // bank, becomes a 404.
                     try
                     {
-                        string json;
-                        json = JsonConvert.SerializeObject(new { Name = GetRate.BanksInfo[bank].Name });
                         // The body is already a JSON string, so it is passed through as text
                         // instead of being serialized again.
-                        return Ok(json);
+                        return Ok(JsonConvert.SerializeObject(new { Name = GetRate.BanksInfo[bank].Name }));
                     }
                     catch
                     {
@@ -52,9 +50,7 @@ namespace BankCoursesAPI.Controllers
                 case "date":
                     try
                     {
-                        string json;
-                        json = JsonConvert.SerializeObject(new { Date = GetRate.BanksInfo[bank].Date });
-                        return Ok(json);
+                        return Ok(JsonConvert.SerializeObject(new { Date = GetRate.BanksInfo[bank].Date }));
                     }
                     catch
                     {
@@ -65,9 +61,7 @@ namespace BankCoursesAPI.Controllers
                 case "usd":
                     try
                     {
-                        string json;
-                        json = JsonConvert.SerializeObject(new { Currency = GetRate.BanksInfo[bank].Usd });
-                        return Ok(json);
+                        return Ok(JsonConvert.SerializeObject(new { Currency = GetRate.BanksInfo[bank].Usd }));
                     }
                     catch
                     {
@@ -76,9 +70,7 @@ namespace BankCoursesAPI.Controllers
                 case "rub":
                     try
                     {
-                        string json;
-                        json = JsonConvert.SerializeObject(new { Currency = GetRate.BanksInfo[bank].Rub });
-                        return Ok(json);
+                        return Ok(JsonConvert.SerializeObject(new { Currency = GetRate.BanksInfo[bank].Rub }));
                     }
                     catch
                     {
@@ -87,9 +79,7 @@ namespace BankCoursesAPI.Controllers
                 case "euro":
                     try
                     {
-                        string json;
-                        json = JsonConvert.SerializeObject(new { Currency = GetRate.BanksInfo[bank].Euro });
-                        return Ok(json);
+                        return Ok(JsonConvert.SerializeObject(new { Currency = GetRate.BanksInfo[bank].Euro }));
                     }
                     catch
                     {
@@ -98,9 +88,7 @@ namespace BankCoursesAPI.Controllers
                 case "gbp":
                     try
                     {
-                        string json;
-                        json = JsonConvert.SerializeObject(new { Currency = GetRate.BanksInfo[bank].Gbp });
-                        return Ok(json);
+                        return Ok(JsonConvert.SerializeObject(new { Currency = GetRate.BanksInfo[bank].Gbp }));
                     }
                     catch
                     {
@@ -109,9 +97,7 @@ namespace BankCoursesAPI.Controllers
                 default:
                     try
                     {
-                        string json;
-                        json = JsonConvert.SerializeObject(GetRate.BanksInfo[bank]);
-                        return Ok(json);
+                        return Ok(JsonConvert.SerializeObject(GetRate.BanksInfo[bank]));
                     }
                     catch
                     {
