@@ -30,18 +30,18 @@ namespace NorroRix
                 // unauthenticated challenge goes to the cookie handler, not to Facebook or Google.
                 options.DefaultScheme = CookieAuthenticationDefaults.AuthenticationScheme;
             }).AddCookie()
-              .AddFacebook((options =>
+              .AddFacebook(options =>
               {
                   Configuration.GetSection("Facebook").Bind(options);
                   options.AppId = "YOUR_FACEBOOK_APP_ID";
                   options.AppSecret = "YOUR_FACEBOOK_APP_SECRET";
-              }))
-              .AddGoogle((options =>
+              })
+              .AddGoogle(options =>
               {
                   Configuration.GetSection("Google").Bind(options);
                   options.ClientId = "YOUR_GOOGLE_CLIENT_ID";
                   options.ClientSecret = "YOUR_GOOGLE_CLIENT_SECRET";
-              }));
+              });
 
             services.AddControllersWithViews();
         }
