@@ -141,8 +141,7 @@ namespace NorroRix.Models.TranslatorAPI
         {
             // The byte cast indexes languageCodes directly. A value outside the array throws
             // IndexOutOfRangeException.
-            string result = await Translate(text, languageCodes[(byte)ln], languageCodes[(byte)tl]);
-            return result;
+            return await Translate(text, languageCodes[(byte)ln], languageCodes[(byte)tl]);
         }
         /// <summary>
         /// Translate text
